@@ -1,0 +1,40 @@
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.WindowsAPICodePack.Taskbar;
+using Aspose.Email;
+using Aspose.Email.Mapi;
+using Aspose.Email.Outlook;
+using System.IO;
+using System.Net.NetworkInformation;
+
+namespace PSTConverterWizard
+{
+    public partial class MainWindow : Form
+    {
+        void ActivateDebugging(string strError)
+        {
+            try
+            {
+                FileStream objFileStream = null;
+                StreamWriter objStreamWriter;
+                string FilePath = FolderName + "\\Debuging_Log.txt";
+                FileInfo objFileInfo = new FileInfo(FilePath);
+
+                if (!objFileInfo.Exists)
+                {
+                    objFileStream = objFileInfo.Create();
+                }
+                else
+                {
+                    objFileStream = new FileStream(FilePath, FileMode.Append);
+                }
+                objStreamWriter = new StreamWriter(objFileStream);
+                objStreamWriter.WriteLine(strError);
+                objStreamWriter.Close();
+            }
+            catch
+            {
+            }
+        }
+    }
+}
