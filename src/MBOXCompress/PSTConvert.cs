@@ -53,7 +53,7 @@ namespace PSTConverterWizard
                 catch (Exception ex)
                 {
                     this.bKillSignalFromUser = true;
-                    DialogResult dr = TopMostMessageBox.Show(ex.Message, strAlertCaption);
+                    DialogResult dr = TopMostMessageBox.Show(ex.Message, productName);
                     return;
                 }
 
@@ -65,7 +65,7 @@ namespace PSTConverterWizard
                 String strBody = strCurrentFolder;
                 bool bContainsFromWithNL = false;
                 string strTemp = string.Empty;
-                int nindex = strTreePath.LastIndexOf("\\");
+                int nindex = strTreePath.LastIndexOf(Path.DirectorySeparatorChar);
                 if (nindex != -1)
                 {
                     String strSub400 = strTreePath.Substring(nindex + 1);
@@ -191,10 +191,10 @@ namespace PSTConverterWizard
                     else
                     {
                         DateTime dt = DateTime.Now;
-                        String strCurrenttime = dt.ToString("yyyy_MM_dd_HHmmss");
+                        String strCurrenttime = dt.ToString("yyyy_MM_dd_HHmmss_fffffff");
 
                         strTemp = "Converted_" + strCurrenttime + ".mbox";
-                        String strOutputMboxPath = folderPath + "\\" + strTemp;
+                        String strOutputMboxPath = Path.Combine(folderPath, strTemp);
                         mboxStorageWriter = new MboxrdStorageWriter(strOutputMboxPath, false);
                     }
                 }
@@ -215,9 +215,9 @@ namespace PSTConverterWizard
                     {
                         if (bKillSignalFromUser)
                             break;
-                        if (isCancelFlagSet && messageCount >= 25 && iSavingType == (int)SaveType.OFFICE365)
+                        if (useDefaultBranding && messageCount >= 25 && iSavingType == (int)SaveType.OFFICE365)
                             break;
-                        if (isCancelFlagSet && aCounter >= 20)
+                        if (useDefaultBranding && aCounter >= 20)
                             break;
                         isFlaggedMessage = false;
                         isFolderCreated = true;
@@ -269,7 +269,7 @@ namespace PSTConverterWizard
                                         tempValue = tempValue.Replace("]", "");
                                         tempValue = tempValue.Replace("<", "");
                                         tempValue = tempValue.Trim();
-                                        ToASCII(ref tempValue);
+                                        RepairEncodedText(ref tempValue);
                                         while (true)
                                         {
 
@@ -362,7 +362,7 @@ namespace PSTConverterWizard
 
                         for (int indexInd = 0; indexInd < listPath.Count; indexInd++)
                         {
-                            if (isCancelFlagSet && aCounter >= 20)
+                            if (useDefaultBranding && aCounter >= 20)
                                 break;
                             folderInfo_Write = this.folderInfo_Write;
                             folderPath = folderPath_Copy;
@@ -404,7 +404,7 @@ namespace PSTConverterWizard
                                                 if (folderPathstr2 == strTmpFolderPath)
                                                 {
                                                     isFolderCreated = true;
-                                                    if (cbCreateEachMsgtoFile.Checked)
+                                                    if (radioButtonSeparateFiles.Checked)
                                                     {
                                                         break;
                                                     }
@@ -420,16 +420,16 @@ namespace PSTConverterWizard
                                                             {
                                                                 String tempNewFolderName = tempFolderName.Substring(0, indexCount);
                                                                 GetValidFolderName(ref tempNewFolderName);
-                                                                if (!Directory.Exists(folderPath + '\\' + tempNewFolderName))
+                                                                if (!Directory.Exists(folderPath + Path.DirectorySeparatorChar + tempNewFolderName))
                                                                 {
                                                                     #region Creating Folder
-                                                                    folderPath = folderPath + '\\' + tempNewFolderName;
+                                                                    folderPath = folderPath + Path.DirectorySeparatorChar + tempNewFolderName;
                                                                     DirectoryInfo folder = Directory.CreateDirectory(folderPath);
                                                                     #endregion
                                                                 }
                                                                 else
                                                                 {
-                                                                    folderPath = folderPath + '\\' + tempNewFolderName;
+                                                                    folderPath = folderPath + Path.DirectorySeparatorChar + tempNewFolderName;
                                                                 }
                                                                 tempFolderName = tempFolderName.Remove(0, indexCount + 1);
                                                             }
@@ -437,16 +437,16 @@ namespace PSTConverterWizard
                                                             {
                                                                 String tempNewFolderName = tempFolderName;
                                                                 GetValidFolderName(ref tempNewFolderName);
-                                                                if (!Directory.Exists(folderPath + '\\' + tempNewFolderName))
+                                                                if (!Directory.Exists(folderPath + Path.DirectorySeparatorChar + tempNewFolderName))
                                                                 {
                                                                     #region Creating Folder
-                                                                    folderPath = folderPath + '\\' + tempNewFolderName;
+                                                                    folderPath = folderPath + Path.DirectorySeparatorChar + tempNewFolderName;
                                                                     DirectoryInfo folder = Directory.CreateDirectory(folderPath);
                                                                     #endregion
                                                                 }
                                                                 else
                                                                 {
-                                                                    folderPath = folderPath + '\\' + tempNewFolderName;
+                                                                    folderPath = folderPath + Path.DirectorySeparatorChar + tempNewFolderName;
                                                                 }
 
                                                                 break;
@@ -460,7 +460,7 @@ namespace PSTConverterWizard
                                                     if (iSavingType == (int)SaveType.OPIM || iSavingType == (int)SaveType.MBOX && mailMessage != null || iSavingType == (int)SaveType.MBOXRD && mailMessage != null || iSavingType == (int)SaveType.OFFICE365 && mailMessage != null)
                                                     {
                                                         strTemp = string.Empty;
-                                                        int nIndex = folderPath.LastIndexOf("\\");
+                                                        int nIndex = folderPath.LastIndexOf(Path.DirectorySeparatorChar);
                                                         if (nIndex != -1)
                                                         {
                                                             strTemp = folderPath.Substring(nIndex + 1);
@@ -472,7 +472,7 @@ namespace PSTConverterWizard
                                                         else
                                                         {
                                                             strTemp += ".mbox";
-                                                            String strOutputMboxPath = folderPath + "\\" + strTemp;
+                                                            String strOutputMboxPath = Path.Combine(folderPath, strTemp);
                                                             if (File.Exists(strOutputMboxPath))
                                                             {
                                                                 try
@@ -801,7 +801,7 @@ namespace PSTConverterWizard
                                 {
                                     try
                                     {
-                                        if (cbMaxPSTSize.Checked && messageCount >= nMessageLimit)
+                                        if (checkBoxSplit.Checked && messageCount >= nMessageLimit)
                                         {
                                             CheckPstSize(ref folderInfo_Write, strTreePath, strCurrentFolder);
                                             nMessageLimit = nMessageLimit + 100;
@@ -868,19 +868,19 @@ namespace PSTConverterWizard
                                                 strAttachmentFileName = attachment.DisplayName;
                                             else if (attachment.FileName != null)
                                                 strAttachmentFileName = attachment.FileName;
-                                            String strTmpExportPath = folderPath + "\\Attachments";
+                                            String strTmpExportPath = Path.Combine(folderPath, "Attachments");
                                             if (!Directory.Exists(strTmpExportPath))
                                             {
                                                 DirectoryInfo folderDataInd = Directory.CreateDirectory(strTmpExportPath);
                                             }
                                             try
                                             {
-                                                String tmpFileName = strTmpExportPath + '\\' + strAttachmentFileName;
+                                                String tmpFileName = strTmpExportPath + Path.DirectorySeparatorChar + strAttachmentFileName;
                                                 if (File.Exists(tmpFileName))
                                                 {
                                                     for (int altNumInvCount = 1; altNumInvCount < 2000; altNumInvCount++)
                                                     {
-                                                        tmpFileName = strTmpExportPath + "\\" + altNumInvCount.ToString() + "_" + strAttachmentFileName;
+                                                        tmpFileName = strTmpExportPath + Path.DirectorySeparatorChar + altNumInvCount.ToString() + "_" + strAttachmentFileName;
                                                         if (!File.Exists(tmpFileName))
                                                         {
                                                             break;
@@ -891,7 +891,7 @@ namespace PSTConverterWizard
                                                 {
                                                     attachment.Save(tmpFileName);
                                                     aCounter++;
-                                                    if (isCancelFlagSet && aCounter >= 20)
+                                                    if (useDefaultBranding && aCounter >= 20)
                                                         break;
                                                 }
                                             }

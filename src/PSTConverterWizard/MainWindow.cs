@@ -1,9 +1,7 @@
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.WindowsAPICodePack.Taskbar;
 using Aspose.Email;
 using Aspose.Email.Mapi;
-using Aspose.Email.Outlook;
 using System.IO;
 using System.Net.NetworkInformation;
 
@@ -17,7 +15,7 @@ namespace PSTConverterWizard
             {
                 FileStream objFileStream = null;
                 StreamWriter objStreamWriter;
-                string FilePath = FolderName + "\\Debuging_Log.txt";
+                string FilePath = Path.Combine(FolderName, "Debuging_Log.txt");
                 FileInfo objFileInfo = new FileInfo(FilePath);
 
                 if (!objFileInfo.Exists)

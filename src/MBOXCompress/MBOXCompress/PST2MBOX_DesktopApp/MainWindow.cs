@@ -16,11 +16,11 @@ namespace PSTConverterWizard
         private Aspose.Email.Clients.Imap.ImapClient imapClient;
         private TreeNode selectedNode;
         private int folderCount;
-        private Aspose.Email.Storage.Pst.FolderInfo currentPstFolder;
-        private bool isCancelled;
+        private Aspose.Email.Storage.Pst.FolderInfo folderInfo_Write;
+        private bool bKillSignalFromUser;
         private string sourceFilePath;
         private string destinationPath;
-        private string tempFolderPath;
+        private string strCommonExportPath;
         private string logFilePath;
         private string currentSubject;
         private string currentSender;
@@ -126,7 +126,7 @@ namespace PSTConverterWizard
         private TextBox textBoxPassword;
         private Label labelPassword;
         private CheckBox checkBoxSaveAttachments;
-        private CheckBox checkBoxMaintainHierarchy;
+        private CheckBox cbSelectFolders;
         private Label labelOptions;
         private RadioButton radioButtonSingleFile;
         private RadioButton radioButtonSeparateFiles;
@@ -166,7 +166,7 @@ namespace PSTConverterWizard
         private int currentStep = -1;
         private TreeNode lastCheckedNode = null;
         private List<TreeNode> checkedNodes = new List<TreeNode>();
-        private Aspose.Email.Storage.Mbox.MboxrdStorageWriter mboxWriter = null;
+        private Aspose.Email.Storage.Mbox.MboxrdStorageWriter mboxStorageWriter = null;
         private List<string> exportedFiles = new List<string>();
         private List<string> failedFiles = new List<string>();
         private bool isStopped = false;
@@ -204,6 +204,8 @@ namespace PSTConverterWizard
         private int initialStep = 1;
         private System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         private IContainer components = null;
+
+        delegate void ShowStepCallback(int step);
 
         /// <summary>
         /// Initialize instance of MainWindow component.
@@ -433,5 +435,12 @@ namespace PSTConverterWizard
             catch
             { }
         }
+    }
+
+    /// <summary>
+    /// A folder of the source (kept for the folder list).
+    /// </summary>
+    public class FolderInfoClass
+    {
     }
 }
