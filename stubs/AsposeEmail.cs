@@ -22,18 +22,19 @@ namespace Aspose.Email
         }
 
         /// <summary>
-        /// Loads an EML file; a leading mbox "From " line is skipped.
+        /// Loads an EML file; raw mbox text (a leading "From " line) is read as one mbox message.
         /// </summary>
         public static MailMessage Load(string path)
         {
-            byte[] data = File.ReadAllBytes(path);
-            int start = 0;
-            if (data.Length > 5 && Encoding.ASCII.GetString(data, 0, 5) == "From ")
+            using (FileStream stream = File.OpenRead(path))
             {
-                start = Array.IndexOf(data, (byte)'\n') + 1;
-            }
-            using (MemoryStream stream = new MemoryStream(data, start, data.Length - start))
-            {
+                byte[] head = new byte[5];
+                if (stream.Read(head, 0, 5) == 5 && Encoding.ASCII.GetString(head) == "From ")
+                {
+                    stream.Position = 0;
+                    return new Storage.Mbox.MboxrdStorageReader(stream, true).ReadNextMessage();
+                }
+                stream.Position = 0;
                 return new MailMessage(MimeMessage.Load(stream));
             }
         }

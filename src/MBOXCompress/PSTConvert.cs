@@ -61,6 +61,7 @@ namespace PSTConverterWizard
                 ///
 
                 FileStream outputStream = null;
+                String strConvertedMboxPath = string.Empty;
                 String strTmpFileLine = string.Empty;
                 String strBody = strCurrentFolder;
                 bool bContainsFromWithNL = false;
@@ -195,6 +196,7 @@ namespace PSTConverterWizard
 
                         strTemp = "Converted_" + strCurrenttime + ".mbox";
                         String strOutputMboxPath = Path.Combine(folderPath, strTemp);
+                        strConvertedMboxPath = strOutputMboxPath;
                         mboxStorageWriter = new MboxrdStorageWriter(strOutputMboxPath, false);
                     }
                 }
@@ -525,6 +527,14 @@ namespace PSTConverterWizard
                                                 }
                                             }
                                         }
+                                    }
+                                    else if (outputStream != null && strConvertedMboxPath.Length > 0)
+                                    {
+                                        // a message without labels goes back to the Converted_ file
+                                        outputStream.Close();
+                                        mboxStorageWriter.Dispose();
+                                        outputStream = new FileStream(strConvertedMboxPath, FileMode.Append, FileAccess.Write);
+                                        mboxStorageWriter = new MboxrdStorageWriter(outputStream, false);
                                     }
                                     if (isFolderCreated)
                                     {

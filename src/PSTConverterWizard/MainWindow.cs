@@ -16,6 +16,7 @@ namespace PSTConverterWizard
                 FileStream objFileStream = null;
                 StreamWriter objStreamWriter;
                 string FilePath = Path.Combine(FolderName, "Debuging_Log.txt");
+                Directory.CreateDirectory(FolderName);
                 FileInfo objFileInfo = new FileInfo(FilePath);
 
                 if (!objFileInfo.Exists)

@@ -372,6 +372,8 @@ namespace PSTConverterWizard
         private void OpenLink_Click(object sender, EventArgs e)
         {
             ProcessStartInfo startInfo = new ProcessStartInfo(StringStore.Instance.Get(1834));
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                startInfo = new ProcessStartInfo("xdg-open", startInfo.FileName); // Mono on Linux opens no address itself
             Process process = Process.Start(startInfo);
         }
         #endregion

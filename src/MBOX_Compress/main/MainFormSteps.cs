@@ -64,6 +64,7 @@ namespace PSTConverterWizard
         private void ConvertSourceFiles(SaveType saveType)
         {
             bKillSignalFromUser = false;
+            this.Invoke(new MethodInvoker(delegate { progressBarExport.Value = 0; }));
             for (int i = 0; i < srcMboxFiles.Count && !bKillSignalFromUser; i++)
             {
                 string strFile = srcMboxFiles[i].ToString();
