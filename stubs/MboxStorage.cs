@@ -46,7 +46,7 @@ namespace Aspose.Email.Storage.Mbox
                     stream.Position = lineStart;
                     break;
                 }
-                int skip = line[0] == '>' && IsFromLine(line, line.TakeWhile(b => b == '>').Count()) ? 1 : 0;
+                int skip = line[0] == '>' && IsQuotedFromLine(line) ? 1 : 0;
                 message.Write(line, skip, line.Length - skip);
                 lineStart = stream.Position;
             }
@@ -100,6 +100,14 @@ namespace Aspose.Email.Storage.Mbox
             return line.Length >= start + 5 && Encoding.ASCII.GetString(line, start, 5) == "From ";
         }
 
+        /// <summary>
+        /// A "From " line behind any number of '>' (zero or more).
+        /// </summary>
+        internal static bool IsQuotedFromLine(byte[] line)
+        {
+            return IsFromLine(line, line.TakeWhile(b => b == '>').Count());
+        }
+
         public void Dispose()
         {
             if (!leaveOpen)
@@ -147,11 +155,8 @@ namespace Aspose.Email.Storage.Mbox
             byte[] last = null;
             while ((line = MboxrdStorageReader.ReadLine(raw)) != null)
             {
-                if (line[0] == '>' || line[0] == 'F')
-                {
-                    if (MboxrdStorageReader.IsFromLine(line, line.TakeWhile(b => b == '>').Count()))
-                        stream.WriteByte((byte)'>');
-                }
+                if (MboxrdStorageReader.IsQuotedFromLine(line))
+                    stream.WriteByte((byte)'>');
                 stream.Write(line, 0, line.Length);
                 last = line;
             }

@@ -70,7 +70,7 @@ namespace PSTConverterWizard
                 string strFile = srcMboxFiles[i].ToString();
                 ReadFolderStructure((int)saveType, null, textBoxDestination.Text, strFile, Path.GetFileName(strFile), null);
                 int nDone = i + 1;
-                this.Invoke(new MethodInvoker(delegate { progressBarExport.Value = Math.Min(nDone, progressBarExport.Maximum); }));
+                this.Invoke(new MethodInvoker(delegate { progressBarExport.Value = nDone; }));
             }
             this.Invoke(new MethodInvoker(ConversionFinished));
         }
