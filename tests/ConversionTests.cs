@@ -10,7 +10,7 @@ namespace MBOXCompress.Tests
 {
     public class ConversionTests
     {
-        private static readonly byte[] Binary = Enumerable.Range(0, 256).Select(i => (byte)i).ToArray();
+        private static readonly byte[] Binary = Enumerable.Range(0, 256).Select(i => (byte)i).Concat(Enumerable.Repeat((byte)255, 30)).ToArray();
         private static readonly byte[] Text = Encoding.ASCII.GetBytes("an attached text\n");
 
         [Fact]
@@ -60,7 +60,7 @@ namespace MBOXCompress.Tests
                 Assert.Equal(3, messages.Length);
                 foreach (var pair in messages.Zip(new[] { "First", "Second", "Third" }, (m, s) => new { m, s }))
                 {
-                    Assert.Contains("Body of " + pair.s, pair.m);
+                    Assert.Contains("Body of " + pair.s + "\n" + Mail.Line, pair.m);
                     Assert.Equal(1, pair.m.Split(new[] { "Body of " }, System.StringSplitOptions.None).Length - 1);
                 }
                 Assert.DoesNotContain("attachment", output);

@@ -138,14 +138,19 @@ namespace MBOXCompress.Tests
     internal static class Mail
     {
         /// <summary>
+        /// A body line that the clean-up for referenced attachment files must leave alone.
+        /// </summary>
+        public const string Line = "See the Attachment at https://example.org/x, caf\u00e9 au lait.";
+
+        /// <summary>
         /// A message; each attachment is named after the subject and its number ("S_1.bin").
         /// </summary>
         public static string Message(string subject, string headers, params byte[][] attachments)
         {
             string text = "From: alice@example.com\nTo: bob@example.com\nSubject: " + subject + "\n" + headers + "MIME-Version: 1.0\n";
             if (attachments.Length == 0)
-                return text + "Content-Type: text/plain\n\nBody of " + subject + "\n";
-            text += "Content-Type: multipart/mixed; boundary=\"b\"\n\n--b\nContent-Type: text/plain\n\nBody of " + subject + "\n";
+                return text + "Content-Type: text/plain; charset=utf-8\nContent-Transfer-Encoding: 8bit\n\nBody of " + subject + "\n" + Line + "\n";
+            text += "Content-Type: multipart/mixed; boundary=\"b\"\n\n--b\nContent-Type: text/plain; charset=utf-8\nContent-Transfer-Encoding: 8bit\n\nBody of " + subject + "\n" + Line + "\n";
             for (int i = 0; i < attachments.Length; i++)
             {
                 text += "--b\nContent-Type: application/octet-stream\nContent-Disposition: attachment; filename=\"" + subject + "_" + (i + 1) + ".bin\"\n"

@@ -724,7 +724,7 @@ namespace PSTConverterWizard
                                                 }
                                             }
 
-                                            if (strMsgItemBody.Length > 0)
+                                            if (strMsgItemBody.Length > 0 && listPaths.Exists(File.Exists))
                                             {
 
                                                 try
