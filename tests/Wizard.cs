@@ -148,9 +148,10 @@ namespace MBOXCompress.Tests
         public static string Message(string subject, string headers, params byte[][] attachments)
         {
             string text = "From: alice@example.com\nTo: bob@example.com\nSubject: " + subject + "\n" + headers + "MIME-Version: 1.0\n";
+            string body = "Content-Type: text/plain; charset=utf-8\nContent-Transfer-Encoding: 8bit\n\nBody of " + subject + "\n" + Line + "\n";
             if (attachments.Length == 0)
-                return text + "Content-Type: text/plain; charset=utf-8\nContent-Transfer-Encoding: 8bit\n\nBody of " + subject + "\n" + Line + "\n";
-            text += "Content-Type: multipart/mixed; boundary=\"b\"\n\n--b\nContent-Type: text/plain; charset=utf-8\nContent-Transfer-Encoding: 8bit\n\nBody of " + subject + "\n" + Line + "\n";
+                return text + body;
+            text += "Content-Type: multipart/mixed; boundary=\"b\"\n\n--b\n" + body;
             for (int i = 0; i < attachments.Length; i++)
             {
                 text += "--b\nContent-Type: application/octet-stream\nContent-Disposition: attachment; filename=\"" + subject + "_" + (i + 1) + ".bin\"\n"
