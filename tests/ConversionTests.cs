@@ -20,18 +20,19 @@ namespace MBOXCompress.Tests
             string inbox = Mail.Mbox(source, "inbox.mbox", Mail.Message("A", "", Binary, Text), Mail.Message("B", "", new byte[] { 0, 1, 2, 250 }),
                 Mail.Message("C", "X-Mailer: Test\nX-Custom: 1\n"));
             Directory.CreateDirectory(Path.Combine(source, "sub"));
-            string second = Mail.Mbox(Path.Combine(source, "sub"), "second.mbox", Mail.Message("D", ""));
+            string second = Mail.Mbox(Path.Combine(source, "sub"), "second.mbox", Mail.Message("D", ""), Mail.Message("../E", "", Text));
             using (MainWindow window = new MainWindow())
             {
                 Wizard.ToOptions(window, source, inbox, second);
                 var texts = Wizard.Run(window, destination, "radioButtonAllItems");
 
-                Assert.Equal(new[] { "A", "B", "C", "D" }, Mail.Subjects(destination, "Converted_*.mbox").OrderBy(s => s));
+                Assert.Equal(new[] { "A", "B", "C", "D", "../E" }.OrderBy(s => s), Mail.Subjects(destination, "Converted_*.mbox").OrderBy(s => s));
                 Assert.Equal(2, Directory.GetFiles(destination, "Converted_*.mbox").Length);
                 Assert.DoesNotContain(Directory.GetFiles(destination, "Converted_*.mbox"), f => File.ReadAllText(f).Contains("attachment"));
                 Assert.Equal(Binary, File.ReadAllBytes(Path.Combine(destination, "Attachments", "A_1.bin")));
                 Assert.Equal(Text, File.ReadAllBytes(Path.Combine(destination, "Attachments", "A_2.bin")));
                 Assert.Equal(new byte[] { 0, 1, 2, 250 }, File.ReadAllBytes(Path.Combine(destination, "Attachments", "B_1.bin")));
+                Assert.Equal(Text, File.ReadAllBytes(Path.Combine(destination, "Attachments", "E_1.bin")));
                 string log = File.ReadAllText(Path.Combine(destination, "Debuging_Log.txt"));
                 Assert.Contains(StringStore.Instance.Get(1079), log);
                 Assert.Contains(StringStore.Instance.Get(1278), log);
@@ -72,7 +73,10 @@ namespace MBOXCompress.Tests
         public void RemoveCustomHeadersDropsOnlyTheXHeaders()
         {
             string source = Wizard.NewFolder(), destination = Wizard.NewFolder();
-            string mbox = Mail.Mbox(source, "inbox.mbox", Mail.Message("Plain", "X-Mailer: Test\nX-Custom: 1\nReply-To: carol@example.com\n", Text), Mail.Message("Other", ""));
+            string reference = Path.Combine(source, "ref.txt");
+            File.WriteAllBytes(reference, Text);
+            string mbox = Mail.Mbox(source, "inbox.mbox", Mail.Message("Plain", "X-Mailer: Test\nX-Custom: 1\nReply-To: carol@example.com\n", Text), Mail.Message("Other", ""),
+                Mail.Message("Ref", "Comments: Attachment Converted: \"" + reference + "\"\n"));
             using (MainWindow window = new MainWindow())
             {
                 Wizard.ToOptions(window, mbox);
@@ -84,7 +88,27 @@ namespace MBOXCompress.Tests
                 Assert.Contains("Body of Plain", output);
                 Assert.Contains("Body of Other", output);
                 Assert.Contains("filename=\"Plain_1.bin\"", output);
+                string withReference = output.Substring(output.IndexOf("Subject: Ref"));
+                Assert.Contains("caf\u00e9 au lait.", withReference);
+                Assert.Contains("ref.txt", withReference);
                 Assert.Contains(StringStore.Instance.Get(1424), File.ReadAllText(Path.Combine(destination, "Debuging_Log.txt")));
+            }
+        }
+
+        [Fact]
+        public void AnErrorInAFileIsReportedAndItsOutputClosed()
+        {
+            string source = Wizard.NewFolder(), destination = Wizard.NewFolder();
+            string mbox = Mail.Mbox(source, "damaged.mbox", Mail.Message("First", ""), "damaged line\n", "damaged line\n", Mail.Message("Last", ""));
+            using (MainWindow window = new MainWindow())
+            {
+                Wizard.ToOptions(window, mbox);
+                var texts = Wizard.Run(window, destination, "radioButtonSelectedItems");
+
+                Assert.Contains(texts, t => t.Contains(mbox));
+                using (File.Open(Directory.GetFiles(destination, "Converted_*.mbox").Single(), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                }
             }
         }
 

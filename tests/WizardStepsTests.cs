@@ -24,6 +24,25 @@ namespace MBOXCompress.Tests
         }
 
         [Fact]
+        public void NextWhileTheTreeStillLoadsWarnsAndStays()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                Wizard.Next(window);
+                Wizard.Get<TextBox>(window, "textBoxSourcePath").Text = Wizard.NewFolder();
+                Wizard.Next(window);
+                // Back's Yes, taken before the tree load has come back (no message is pumped meanwhile)
+                Wizard.Set(window, "currentStep", 2);
+                Wizard.Call(window, "ShowStep", 2);
+                var texts = Wizard.Answer(DialogResult.OK, () => Wizard.Next(window));
+
+                Assert.Equal(new[] { StringStore.Instance.Get(586) }, texts);
+                Assert.Equal(2, Wizard.Get<int>(window, "currentStep"));
+            }
+        }
+
+        [Fact]
         public void TheTreeShowsTheSourceThenSubfoldersAndFilesOnExpanding()
         {
             string source = Wizard.NewFolder();

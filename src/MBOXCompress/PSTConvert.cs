@@ -24,8 +24,11 @@ namespace PSTConverterWizard
         /// </summary>
         public void ReadFolderStructure(int iSavingType, FolderInfo folderInfo_Write, String folderPath, String strTreePath, String strCurrentFolder, ExchangeFolderInfo parentOffice365Folder)
         {
-
-
+            FileStream fileStream = null;
+            BinaryReader br = null;
+            MboxrdStorageReader mboxStorageReader = null;
+            FileStream outputStream = null;
+            StreamReader sr = null;
             try
             {
                 int aCounter = 0;
@@ -38,10 +41,7 @@ namespace PSTConverterWizard
                 ///
                 /// Read Mbox formatted encoded file with MboxStorageReader
                 /// 
-                FileStream fileStream = null;
 
-                BinaryReader br = null;
-                MboxrdStorageReader mboxStorageReader = null;
                 try
                 {
                     fileStream = new FileStream(strTreePath, FileMode.Open, FileAccess.Read);
@@ -60,7 +60,6 @@ namespace PSTConverterWizard
                 //////////////////////////////////////////////////////////
                 ///
 
-                FileStream outputStream = null;
                 String strConvertedMboxPath = string.Empty;
                 String strTmpFileLine = string.Empty;
                 String strBody = strCurrentFolder;
@@ -95,7 +94,6 @@ namespace PSTConverterWizard
                 String tempBody = string.Empty; String tempMsgItemBody = string.Empty;
                 String strTmpOutputPath = strCommonExportPath;
                 bool isMessageRepaired = false;
-                StreamReader sr = null;
                 FileStream temOutFileStream = null;
 
                 if (nTotalItemCount <= 1 || mailMessage == null)
@@ -146,7 +144,8 @@ namespace PSTConverterWizard
                                     }
                                     catch
                                     {
-
+                                        if (temOutFileStream != null)
+                                            temOutFileStream.Close();
                                     }
                                     break;
                                 }
@@ -651,7 +650,7 @@ namespace PSTConverterWizard
                                                         string attachmentFlePathToAdd = string.Empty;
                                                         string strAttachFilePathToAdd = string.Empty;
                                                         int nIndexStart_Quts = nAttachmentFound + 17;
-                                                        int nLastIndex_Quts = strMsgItemBody.IndexOf(":", nIndexStart_Quts + 1);
+                                                        int nLastIndex_Quts = nIndexStart_Quts < strMsgItemBody.Length ? strMsgItemBody.IndexOf(":", nIndexStart_Quts + 1) : -1;
                                                         if (nIndexStart_Quts != -1 && nLastIndex_Quts != -1)
                                                         {
                                                             attachmentFlePathToAdd = strMsgItemBody.Substring(0, nLastIndex_Quts);
@@ -713,7 +712,7 @@ namespace PSTConverterWizard
                                                                 }
                                                             }
                                                             #endregion
-                                                            strMsgItemBody = strMsgItemBody.Remove(nAttachmentFound, nLastIndex_Quts - nAttachmentFound + 1 + 36);
+                                                            strMsgItemBody = strMsgItemBody.Remove(nAttachmentFound, Math.Min(nLastIndex_Quts - nAttachmentFound + 1 + 36, strMsgItemBody.Length - nAttachmentFound));
                                                         }
                                                         else
                                                         {
@@ -729,7 +728,7 @@ namespace PSTConverterWizard
 
                                                 try
                                                 {
-                                                    File.WriteAllBytes(TempMsgItemInd, System.Text.Encoding.ASCII.GetBytes(strMsgItemBody));
+                                                    File.WriteAllBytes(TempMsgItemInd, System.Text.Encoding.UTF8.GetBytes(strMsgItemBody));
                                                     mailMessage = MailMessage.Load(TempMsgItemInd);
                                                     #region Save attachment as we cannot save nested resouces
                                                     for (int lCount = 0; lCount < listPaths.Count; lCount++)
@@ -878,6 +877,7 @@ namespace PSTConverterWizard
                                                 strAttachmentFileName = attachment.DisplayName;
                                             else if (attachment.FileName != null)
                                                 strAttachmentFileName = attachment.FileName;
+                                            strAttachmentFileName = Path.GetFileName(strAttachmentFileName);
                                             String strTmpExportPath = Path.Combine(folderPath, "Attachments");
                                             if (!Directory.Exists(strTmpExportPath))
                                             {
@@ -1064,7 +1064,8 @@ namespace PSTConverterWizard
                                     }
                                     catch
                                     {
-
+                                        if (temOutFileStream != null)
+                                            temOutFileStream.Close();
                                     }
                                 }
                             }
@@ -1132,6 +1133,30 @@ namespace PSTConverterWizard
                 }
                 try
                 {
+                    string sTempCurrentFolder = strCurrentFolder;
+                    strCurrentFolder = "Path of Folder: " + strTreePath;
+                    CutCurrentFolder(strCurrentFolder);
+                    if (iSavingType == (int)SaveType.MBOX)
+                        strCurrentFolder = "Processed Folder: " + " and Total Messages: " + aCounter.ToString();
+                    else if (iSavingType == (int)SaveType.MBOXRD)
+                        strCurrentFolder = "Processed Folder: " + " and Total Messages: " + aCounter.ToString();
+                    else if (iSavingType == (int)SaveType.OFFICE365)
+                        strCurrentFolder = "Processed Folder: " + " and Total Messages: " + nExported.ToString();
+                    CutCurrentFolder(strCurrentFolder);
+                }
+                catch
+                {
+
+                }
+            }
+            catch (Exception ex)
+            {
+                DialogResult dr = TopMostMessageBox.Show(strTreePath + ": " + ex.Message, productName);
+            }
+            finally
+            {
+                try
+                {
                     if (mboxStorageReader != null)
                     {
                         mboxStorageReader.Dispose();
@@ -1192,27 +1217,6 @@ namespace PSTConverterWizard
                             mboxStorageWriter = null;
                         }
                     }
-                try
-                {
-                    string sTempCurrentFolder = strCurrentFolder;
-                    strCurrentFolder = "Path of Folder: " + strTreePath;
-                    CutCurrentFolder(strCurrentFolder);
-                    if (iSavingType == (int)SaveType.MBOX)
-                        strCurrentFolder = "Processed Folder: " + " and Total Messages: " + aCounter.ToString();
-                    else if (iSavingType == (int)SaveType.MBOXRD)
-                        strCurrentFolder = "Processed Folder: " + " and Total Messages: " + aCounter.ToString();
-                    else if (iSavingType == (int)SaveType.OFFICE365)
-                        strCurrentFolder = "Processed Folder: " + " and Total Messages: " + nExported.ToString();
-                    CutCurrentFolder(strCurrentFolder);
-                }
-                catch
-                {
-
-                }
-            }
-            catch
-            {
-
             }
 
 

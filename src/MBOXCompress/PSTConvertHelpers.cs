@@ -93,6 +93,8 @@ namespace PSTConverterWizard
             {
                 strName = strName.Replace(c, '_');
             }
+            if (strName.Trim('.').Length == 0)
+                strName = strName.Replace('.', '_'); // "." and ".." would leave the folder
         }
 
         /// <summary>

@@ -27,9 +27,10 @@ namespace PSTConverterWizard
                 {
                     objFileStream = new FileStream(FilePath, FileMode.Append);
                 }
-                objStreamWriter = new StreamWriter(objFileStream);
-                objStreamWriter.WriteLine(strError);
-                objStreamWriter.Close();
+                using (objStreamWriter = new StreamWriter(objFileStream))
+                {
+                    objStreamWriter.WriteLine(strError);
+                }
             }
             catch
             {

@@ -15,16 +15,16 @@ namespace PSTConverterWizard
                 if (value.IndexOf(StringTable.Get(25091), 0, StringComparison.OrdinalIgnoreCase) >= 0 ||
                     value.IndexOf(StringTable.Get(25112), 0, StringComparison.OrdinalIgnoreCase) >= 0)
                 {
+                    string text = "";
                     try
                     {
                         if (value.IndexOf(StringTable.Get(25123), 0, StringComparison.OrdinalIgnoreCase) >= 0)
                         {
-                            string text = "";
                             int offset = 0;
 
-                            while (value.IndexOf(StringTable.Get(25123), 0) != -1)
+                            while (value.IndexOf(StringTable.Get(25123), 0, StringComparison.OrdinalIgnoreCase) != -1)
                             {
-                                offset = value.IndexOf(StringTable.Get(25123), 0);
+                                offset = value.IndexOf(StringTable.Get(25123), 0, StringComparison.OrdinalIgnoreCase);
 
                                 var p2 = value.IndexOf(StringTable.Get(25144), offset);
                                 if (p2 != -1)
@@ -33,7 +33,10 @@ namespace PSTConverterWizard
                                     x = value.Substring(offset + 10, (int)(p2 - (offset + 10)));
                                     var xb = Convert.FromBase64String(x);
                                     String s1 = Encoding.UTF8.GetString(xb);
-                                    x = s1;
+                                    string gap = value.Substring(0, offset);
+                                    if (text.Length > 0 && gap.Trim().Length == 0)
+                                        gap = ""; // white space between two encoded words is dropped
+                                    x = gap + s1;
 
                                     if (text == "")
                                     {
@@ -43,7 +46,7 @@ namespace PSTConverterWizard
                                     {
                                         text = text + x;
                                     }
-                                    value = value.Substring(p2);
+                                    value = value.Substring(p2 + 2);
                                 }
                                 else
                                 {
@@ -53,13 +56,13 @@ namespace PSTConverterWizard
 
                             if (text.Length > 0)
                             {
-                                value = text;
+                                value = text + value;
                             }
                         }
                     }
                     catch
                     {
-
+                        value = text + value;
                     }
                     if (value.IndexOf(StringTable.Get(25149), 0) >= 0)
                     {
@@ -288,7 +291,7 @@ namespace PSTConverterWizard
                         value = value.Replace(StringTable.Get(28695), StringTable.Get(28708));
                         value = value.Replace(StringTable.Get(28711), StringTable.Get(28724));
                         value = value.Replace(StringTable.Get(28727), StringTable.Get(28746));
-                        value = value.Replace(StringTable.Get(28749), "");
+                        value = System.Text.RegularExpressions.Regex.Replace(value, System.Text.RegularExpressions.Regex.Escape(StringTable.Get(28749)), "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                         value = value.Replace(StringTable.Get(28768), "");
                         value = value.Replace(StringTable.Get(1956), StringTable.Get(15681));
                         value = value.Replace(StringTable.Get(25149), "");
@@ -296,7 +299,7 @@ namespace PSTConverterWizard
                 }
                 else
                 {
-                    if (value.IndexOf(StringTable.Get(17560), 0) > 0)
+                    if (value.IndexOf(StringTable.Get(17560), 0) >= 0)
                     {
                         value = value.Replace(StringTable.Get(28771), StringTable.Get(28768));
                         value = value.Replace(StringTable.Get(28782), StringTable.Get(25943));

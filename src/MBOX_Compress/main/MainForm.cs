@@ -129,6 +129,10 @@ namespace PSTConverterWizard
                 buttons = MessageBoxButtons.OK;
                 DialogResult result = MessageBox.Show(message, productName, buttons, MessageBoxIcon.Exclamation);
             }
+            else if(currentStep + 1 == 3 && backgroundWorkerLoad.IsBusy)
+            {
+                MessageBox.Show(StringStore.Instance.Get(586), productName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
             else
             {
                 if(currentStep + 1 == 4)
@@ -204,7 +208,7 @@ namespace PSTConverterWizard
                                         for (int l = 0; l < exportedFiles.Count; l++)
                                             try
                                             {
-                                                if(fileName.IndexOf(exportedFiles[l], 0, fileName.Length, StringComparison.OrdinalIgnoreCase) == 0)
+                                                if(string.Equals(fileName, exportedFiles[l], StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     exists = true;
                                                     break;
@@ -229,7 +233,7 @@ namespace PSTConverterWizard
                         {
                             if(buttonExport.Text == StringStore.Instance.Get(906))
                             {
-                                if(exportThread != null)
+                                if(exportThread != null && exportThread.IsAlive)
                                     exportThread.Suspend();
                                 message = StringStore.Instance.Get(915);
                                 buttons = MessageBoxButtons.YesNo;
@@ -238,7 +242,7 @@ namespace PSTConverterWizard
                                     bKillSignalFromUser = true;
                                 else
                                     bKillSignalFromUser = false;
-                                if(exportThread != null)
+                                if(exportThread != null && exportThread.IsAlive)
                                     exportThread.Resume();
                             }
                             else
