@@ -24,7 +24,7 @@ namespace MBOXCompress.Tests
             using (MainWindow window = new MainWindow())
             {
                 Wizard.ToOptions(window, source, inbox, second);
-                var texts = Wizard.Run(window, destination, "radioButtonAllItems");
+                var texts = Wizard.Run(window, destination, "radioButtonExtractAttachments");
 
                 Assert.Equal(new[] { "A", "B", "C", "D", "../E" }.OrderBy(s => s), Mail.Subjects(destination, "Converted_*.mbox").OrderBy(s => s));
                 Assert.Equal(2, Directory.GetFiles(destination, "Converted_*.mbox").Length);
@@ -53,7 +53,7 @@ namespace MBOXCompress.Tests
             using (MainWindow window = new MainWindow())
             {
                 Wizard.ToOptions(window, mbox);
-                Wizard.Run(window, destination, "radioButtonSelectedItems");
+                Wizard.Run(window, destination, "radioButtonRemoveAttachments");
 
                 string output = File.ReadAllText(Directory.GetFiles(destination, "Converted_*.mbox").Single());
                 string[] messages = output.Split(new[] { "\nFrom " }, System.StringSplitOptions.None);
@@ -80,7 +80,7 @@ namespace MBOXCompress.Tests
             using (MainWindow window = new MainWindow())
             {
                 Wizard.ToOptions(window, mbox);
-                Wizard.Run(window, destination, "radioButtonCustomItems");
+                Wizard.Run(window, destination, "radioButtonRemoveCustomHeaders");
 
                 string output = File.ReadAllText(Directory.GetFiles(destination, "Converted_*.mbox").Single());
                 Assert.DoesNotContain("\nX-", output);
@@ -103,7 +103,7 @@ namespace MBOXCompress.Tests
             using (MainWindow window = new MainWindow())
             {
                 Wizard.ToOptions(window, mbox);
-                var texts = Wizard.Run(window, destination, "radioButtonSelectedItems");
+                var texts = Wizard.Run(window, destination, "radioButtonRemoveAttachments");
 
                 Assert.Contains(texts, t => t.Contains(mbox));
                 using (File.Open(Directory.GetFiles(destination, "Converted_*.mbox").Single(), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
@@ -121,12 +121,12 @@ namespace MBOXCompress.Tests
             using (MainWindow window = new MainWindow())
             {
                 Wizard.ToOptions(window, attachments);
-                Wizard.Run(window, destination, "radioButtonAllItems");
+                Wizard.Run(window, destination, "radioButtonExtractAttachments");
             }
             using (MainWindow window = new MainWindow())
             {
                 Wizard.ToOptions(window, messages);
-                Wizard.Run(window, destination2, "radioButtonCustomItems");
+                Wizard.Run(window, destination2, "radioButtonRemoveCustomHeaders");
             }
 
             Assert.Equal(20, Directory.GetFiles(Path.Combine(destination, "Attachments")).Length);
@@ -142,7 +142,7 @@ namespace MBOXCompress.Tests
             {
                 Wizard.ToOptions(window, mbox);
                 Wizard.Get<TextBox>(window, "textBoxDestination").Text = destination;
-                Wizard.Get<RadioButton>(window, "radioButtonSelectedItems").Checked = true;
+                Wizard.Get<RadioButton>(window, "radioButtonRemoveAttachments").Checked = true;
                 Button next = Wizard.Get<Button>(window, "buttonExport");
                 var asked = Wizard.Answer(DialogResult.No, delegate
                 {

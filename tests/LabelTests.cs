@@ -27,13 +27,13 @@ namespace MBOXCompress.Tests
             using (MainWindow window = new MainWindow())
             {
                 Wizard.ToOptions(window, mbox);
-                Wizard.Run(window, destination, "radioButtonSelectedItems");
+                Wizard.Run(window, destination, "radioButtonRemoveAttachments");
             }
             using (MainWindow window = new MainWindow())
             {
                 Wizard.ToOptions(window, mbox);
-                Wizard.Get<CheckBox>(window, "cbSelectFolders").Checked = false;
-                Wizard.Run(window, unticked, "radioButtonSelectedItems");
+                Wizard.Get<CheckBox>(window, "checkBoxLabelFolders").Checked = false;
+                Wizard.Run(window, unticked, "radioButtonRemoveAttachments");
             }
 
             Assert.Equal(new[] { "M1", "M2" }, Mail.Subjects(Path.Combine(destination, "Inbox"), "Inbox.mbox"));

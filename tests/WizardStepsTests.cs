@@ -85,7 +85,7 @@ namespace MBOXCompress.Tests
             using (MainWindow window = new MainWindow())
             {
                 Wizard.ToOptions(window, source, b, a);
-                Wizard.Run(window, destination, "radioButtonSelectedItems");
+                Wizard.Run(window, destination, "radioButtonRemoveAttachments");
 
                 Assert.Equal(new[] { "A", "B" }, Mail.Subjects(destination, "Converted_*.mbox").OrderBy(s => s));
             }

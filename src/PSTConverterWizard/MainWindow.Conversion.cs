@@ -245,7 +245,7 @@ namespace PSTConverterWizard
 
                             }
                         }
-                        if (cbSelectFolders.Visible && !cbSelectFolders.Checked)
+                        if (checkBoxLabelFolders.Visible && !checkBoxLabelFolders.Checked)
                         {
                             isTagFolder = false;
                         }
@@ -355,7 +355,7 @@ namespace PSTConverterWizard
                         catch
                         {
                         }
-                        if (cbSelectFolders.Visible && !cbSelectFolders.Checked)
+                        if (checkBoxLabelFolders.Visible && !checkBoxLabelFolders.Checked)
                         {
                             isTagFolder = false;
                         }

@@ -25,10 +25,10 @@ namespace PSTConverterWizard
             this.progressBarFolder = new System.Windows.Forms.ProgressBar();
             this.panelMessageSettings = new System.Windows.Forms.Panel();
             this.labelOptions = new System.Windows.Forms.Label();
-            this.radioButtonAllItems = new System.Windows.Forms.RadioButton();
-            this.radioButtonSelectedItems = new System.Windows.Forms.RadioButton();
-            this.radioButtonCustomItems = new System.Windows.Forms.RadioButton();
-            this.cbSelectFolders = new System.Windows.Forms.CheckBox();
+            this.radioButtonExtractAttachments = new System.Windows.Forms.RadioButton();
+            this.radioButtonRemoveAttachments = new System.Windows.Forms.RadioButton();
+            this.radioButtonRemoveCustomHeaders = new System.Windows.Forms.RadioButton();
+            this.checkBoxLabelFolders = new System.Windows.Forms.CheckBox();
             this.labelDestination = new System.Windows.Forms.Label();
             this.textBoxDestination = new System.Windows.Forms.TextBox();
             this.buttonBrowseDestination = new System.Windows.Forms.Button();
@@ -51,7 +51,7 @@ namespace PSTConverterWizard
             this.buttonBack = new System.Windows.Forms.Button();
             this.buttonExport = new System.Windows.Forms.Button();
             this.backgroundWorkerLoad = new System.ComponentModel.BackgroundWorker();
-            this.openFileDialogPst = new System.Windows.Forms.OpenFileDialog();
+            this.openFileDialogMbox = new System.Windows.Forms.OpenFileDialog();
             this.folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
             this.tabControlMain.SuspendLayout();
             this.tabPageMain.SuspendLayout();
@@ -162,10 +162,10 @@ namespace PSTConverterWizard
             // panelMessageSettings
             //
             this.panelMessageSettings.Controls.Add(this.labelOptions);
-            this.panelMessageSettings.Controls.Add(this.radioButtonAllItems);
-            this.panelMessageSettings.Controls.Add(this.radioButtonSelectedItems);
-            this.panelMessageSettings.Controls.Add(this.radioButtonCustomItems);
-            this.panelMessageSettings.Controls.Add(this.cbSelectFolders);
+            this.panelMessageSettings.Controls.Add(this.radioButtonExtractAttachments);
+            this.panelMessageSettings.Controls.Add(this.radioButtonRemoveAttachments);
+            this.panelMessageSettings.Controls.Add(this.radioButtonRemoveCustomHeaders);
+            this.panelMessageSettings.Controls.Add(this.checkBoxLabelFolders);
             this.panelMessageSettings.Controls.Add(this.labelDestination);
             this.panelMessageSettings.Controls.Add(this.textBoxDestination);
             this.panelMessageSettings.Controls.Add(this.buttonBrowseDestination);
@@ -183,35 +183,35 @@ namespace PSTConverterWizard
             this.labelOptions.Name = "labelOptions";
             this.labelOptions.Text = "Choose what to do with the selected MBOX files:";
             //
-            // radioButtonAllItems
+            // radioButtonExtractAttachments
             //
-            this.radioButtonAllItems.Checked = true;
-            this.radioButtonAllItems.Location = new System.Drawing.Point(20, 40);
-            this.radioButtonAllItems.Name = "radioButtonAllItems";
-            this.radioButtonAllItems.Size = new System.Drawing.Size(560, 24);
-            this.radioButtonAllItems.Text = "Extract attachments into a folder and remove them";
+            this.radioButtonExtractAttachments.Checked = true;
+            this.radioButtonExtractAttachments.Location = new System.Drawing.Point(20, 40);
+            this.radioButtonExtractAttachments.Name = "radioButtonExtractAttachments";
+            this.radioButtonExtractAttachments.Size = new System.Drawing.Size(560, 24);
+            this.radioButtonExtractAttachments.Text = "Extract attachments into a folder and remove them";
             //
-            // radioButtonSelectedItems
+            // radioButtonRemoveAttachments
             //
-            this.radioButtonSelectedItems.Location = new System.Drawing.Point(20, 68);
-            this.radioButtonSelectedItems.Name = "radioButtonSelectedItems";
-            this.radioButtonSelectedItems.Size = new System.Drawing.Size(560, 24);
-            this.radioButtonSelectedItems.Text = "Remove attachments";
+            this.radioButtonRemoveAttachments.Location = new System.Drawing.Point(20, 68);
+            this.radioButtonRemoveAttachments.Name = "radioButtonRemoveAttachments";
+            this.radioButtonRemoveAttachments.Size = new System.Drawing.Size(560, 24);
+            this.radioButtonRemoveAttachments.Text = "Remove attachments";
             //
-            // radioButtonCustomItems
+            // radioButtonRemoveCustomHeaders
             //
-            this.radioButtonCustomItems.Location = new System.Drawing.Point(20, 96);
-            this.radioButtonCustomItems.Name = "radioButtonCustomItems";
-            this.radioButtonCustomItems.Size = new System.Drawing.Size(560, 24);
-            this.radioButtonCustomItems.Text = "Remove custom (X-) headers";
+            this.radioButtonRemoveCustomHeaders.Location = new System.Drawing.Point(20, 96);
+            this.radioButtonRemoveCustomHeaders.Name = "radioButtonRemoveCustomHeaders";
+            this.radioButtonRemoveCustomHeaders.Size = new System.Drawing.Size(560, 24);
+            this.radioButtonRemoveCustomHeaders.Text = "Remove custom (X-) headers";
             //
-            // cbSelectFolders
+            // checkBoxLabelFolders
             //
-            this.cbSelectFolders.Checked = true;
-            this.cbSelectFolders.Location = new System.Drawing.Point(20, 135);
-            this.cbSelectFolders.Name = "cbSelectFolders";
-            this.cbSelectFolders.Size = new System.Drawing.Size(560, 24);
-            this.cbSelectFolders.Text = "Create a folder for each label (X-Keywords)";
+            this.checkBoxLabelFolders.Checked = true;
+            this.checkBoxLabelFolders.Location = new System.Drawing.Point(20, 135);
+            this.checkBoxLabelFolders.Name = "checkBoxLabelFolders";
+            this.checkBoxLabelFolders.Size = new System.Drawing.Size(560, 24);
+            this.checkBoxLabelFolders.Text = "Create a folder for each label (X-Keywords)";
             //
             // labelDestination
             //
@@ -313,9 +313,9 @@ namespace PSTConverterWizard
             //
             this.backgroundWorkerLoad.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorkerLoad_DoWork);
             //
-            // openFileDialogPst
+            // openFileDialogMbox
             //
-            this.openFileDialogPst.Filter = "MBOX files (*.mbox;*.mbx)|*.mbox;*.mbx|All files (*.*)|*.*";
+            this.openFileDialogMbox.Filter = "MBOX files (*.mbox;*.mbx)|*.mbox;*.mbx|All files (*.*)|*.*";
             //
             // MainWindow
             //

@@ -270,11 +270,11 @@ namespace PSTConverterWizard
                                     ActivateDebugging(StringStore.Instance.Get(1120));
                                     ActivateDebugging(header);
                                     ActivateDebugging(StringStore.Instance.Get(1120));
-                                    if (radioButtonAllItems.Checked)
+                                    if (radioButtonExtractAttachments.Checked)
                                         ActivateDebugging(StringStore.Instance.Get(1278));
-                                    else if (radioButtonSelectedItems.Checked)
+                                    else if (radioButtonRemoveAttachments.Checked)
                                         ActivateDebugging(StringStore.Instance.Get(1349));
-                                    else if (radioButtonCustomItems.Checked)
+                                    else if (radioButtonRemoveCustomHeaders.Checked)
                                         ActivateDebugging(StringStore.Instance.Get(1424));
                                 }
                                 catch { }
@@ -287,21 +287,21 @@ namespace PSTConverterWizard
                                         {
                                             DirectoryInfo createdDirectory = Directory.CreateDirectory(textBoxDestination.Text);
                                         }
-                                        if (radioButtonAllItems.Checked)
+                                        if (radioButtonExtractAttachments.Checked)
                                             exportThread = new Thread(ExtractAttachmentsThread);
-                                        else if (radioButtonSelectedItems.Checked)
+                                        else if (radioButtonRemoveAttachments.Checked)
                                             exportThread = new Thread(RemoveAttachmentsThread);
-                                        else if (radioButtonCustomItems.Checked)
+                                        else if (radioButtonRemoveCustomHeaders.Checked)
                                             exportThread = new Thread(RemoveCustomHeadersThread);
                                         if(exportThread != null)
                                         {
                                             buttonExport.Text = StringStore.Instance.Get(906);
                                             buttonBack.Enabled = false;
                                             buttonBrowseDestination.Enabled = false;
-                                            cbSelectFolders.Enabled = false;
-                                            radioButtonCustomItems.Enabled = false;
-                                            radioButtonSelectedItems.Enabled = false;
-                                            radioButtonAllItems.Enabled = false;
+                                            checkBoxLabelFolders.Enabled = false;
+                                            radioButtonRemoveCustomHeaders.Enabled = false;
+                                            radioButtonRemoveAttachments.Enabled = false;
+                                            radioButtonExtractAttachments.Enabled = false;
                                         }
                                         exportThread.Start();
                                         return;

@@ -80,10 +80,10 @@ namespace PSTConverterWizard
             buttonExport.Text = StringStore.Instance.Get(419);
             buttonBack.Enabled = true;
             buttonBrowseDestination.Enabled = true;
-            cbSelectFolders.Enabled = true;
-            radioButtonCustomItems.Enabled = true;
-            radioButtonSelectedItems.Enabled = true;
-            radioButtonAllItems.Enabled = true;
+            checkBoxLabelFolders.Enabled = true;
+            radioButtonRemoveCustomHeaders.Enabled = true;
+            radioButtonRemoveAttachments.Enabled = true;
+            radioButtonExtractAttachments.Enabled = true;
             exportThread = null;
             MessageBox.Show("The process is complete. The output is in " + textBoxDestination.Text, productName, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
@@ -103,9 +103,9 @@ namespace PSTConverterWizard
 
         private void buttonBrowseFile_Click(object sender, EventArgs e)
         {
-            if (openFileDialogPst.ShowDialog(this) == DialogResult.OK)
+            if (openFileDialogMbox.ShowDialog(this) == DialogResult.OK)
             {
-                textBoxSourcePath.Text = openFileDialogPst.FileName;
+                textBoxSourcePath.Text = openFileDialogMbox.FileName;
             }
         }
 

@@ -109,7 +109,7 @@ namespace PSTConverterWizard
         private BackgroundWorker backgroundWorkerLoad;
         private Button buttonBrowseFolder;
         private ImageList imageListStatus;
-        private OpenFileDialog openFileDialogPst;
+        private OpenFileDialog openFileDialogMbox;
         private Label labelOr;
         private GroupBox groupBoxFilter;
         private Button buttonApplyFilter;
@@ -126,7 +126,7 @@ namespace PSTConverterWizard
         private TextBox textBoxPassword;
         private Label labelPassword;
         private CheckBox checkBoxSaveAttachments;
-        private CheckBox cbSelectFolders;
+        private CheckBox checkBoxLabelFolders;
         private Label labelOptions;
         private RadioButton radioButtonSingleFile;
         private RadioButton radioButtonSeparateFiles;
@@ -150,10 +150,10 @@ namespace PSTConverterWizard
         private PictureBox pictureBoxLogo;
         private CheckBox checkBoxSkipDeleted;
         private CheckBox checkBoxSkipDrafts;
-        private RadioButton radioButtonAllItems;
-        private RadioButton radioButtonSelectedItems;
+        private RadioButton radioButtonExtractAttachments;
+        private RadioButton radioButtonRemoveAttachments;
         private CheckBox checkBoxOpenFolder;
-        private RadioButton radioButtonCustomItems;
+        private RadioButton radioButtonRemoveCustomHeaders;
         private Label labelElapsed;
         private Label labelRemaining;
         private Label labelCurrentItem;
