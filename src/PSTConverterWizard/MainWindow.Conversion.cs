@@ -62,20 +62,20 @@ namespace PSTConverterWizard
 
                 String strConvertedMboxPath = string.Empty;
                 String strTmpFileLine = string.Empty;
-                String strBody = strCurrentFolder;
+                String strCurrentFolder_Copy = strCurrentFolder;
                 bool bContainsFromWithNL = false;
                 string strTemp = string.Empty;
                 int nindex = strTreePath.LastIndexOf(Path.DirectorySeparatorChar);
                 if (nindex != -1)
                 {
-                    String strSub400 = strTreePath.Substring(nindex + 1);
-                    String strTempOPIM = strSub400;
-                    if (strTempOPIM.Length > 40)
+                    String strFileName = strTreePath.Substring(nindex + 1);
+                    String strShortName = strFileName;
+                    if (strShortName.Length > 40)
                     {
-                        strTempOPIM = strTempOPIM.Remove(0, strTempOPIM.Length - 40);
-                        strTempOPIM = "..." + strTempOPIM;
+                        strShortName = strShortName.Remove(0, strShortName.Length - 40);
+                        strShortName = "..." + strShortName;
                     }
-                    strBase = strTempOPIM;
+                    strBase = strShortName;
 
                 }
 
@@ -186,7 +186,7 @@ namespace PSTConverterWizard
                     }
                     if (iSavingType == (int)SaveType.OPIM)
                     {
-                        RGE.WriteOPIM(folderPath + "\\" + strTemp, OPIMType.MBox);
+                        OPIMWriter.WriteOPIM(folderPath + "\\" + strTemp, OPIMType.MBox);
                     }
                     else
                     {
@@ -367,7 +367,7 @@ namespace PSTConverterWizard
                                 break;
                             folderInfo_Write = this.folderInfo_Write;
                             folderPath = folderPath_Copy;
-                            strCurrentFolder = strBody;
+                            strCurrentFolder = strCurrentFolder_Copy;
                             string strTmpFolderPath = listPath[indexInd];
 
                             if (!isTagFolder)
@@ -468,7 +468,7 @@ namespace PSTConverterWizard
                                                         }
                                                         if (iSavingType == (int)SaveType.OPIM)
                                                         {
-                                                            RGE.WriteOPIM(folderPath + "\\" + strTemp, OPIMType.MBox);
+                                                            OPIMWriter.WriteOPIM(folderPath + "\\" + strTemp, OPIMType.MBox);
                                                         }
                                                         else
                                                         {

@@ -29,7 +29,7 @@ namespace PSTConverterWizard
     /// <summary>
     /// Writes the OPIM output (no option of this program chooses it).
     /// </summary>
-    public static class RGE
+    public static class OPIMWriter
     {
         public static void WriteOPIM(string strPath, OPIMType type)
         {

@@ -26,27 +26,26 @@ namespace PSTConverterWizard
                             {
                                 offset = value.IndexOf(StringTable.Get(25123), 0, StringComparison.OrdinalIgnoreCase);
 
-                                var p2 = value.IndexOf(StringTable.Get(25144), offset);
-                                if (p2 != -1)
+                                var end = value.IndexOf(StringTable.Get(25144), offset);
+                                if (end != -1)
                                 {
-                                    string x = "";
-                                    x = value.Substring(offset + 10, (int)(p2 - (offset + 10)));
-                                    var xb = Convert.FromBase64String(x);
-                                    String s1 = Encoding.UTF8.GetString(xb);
+                                    string base64 = value.Substring(offset + 10, end - (offset + 10));
+                                    var bytes = Convert.FromBase64String(base64);
+                                    String decoded = Encoding.UTF8.GetString(bytes);
                                     string gap = value.Substring(0, offset);
                                     if (text.Length > 0 && gap.Trim().Length == 0)
                                         gap = ""; // white space between two encoded words is dropped
-                                    x = gap + s1;
+                                    string piece = gap + decoded;
 
                                     if (text == "")
                                     {
-                                        text = x;
+                                        text = piece;
                                     }
                                     else
                                     {
-                                        text = text + x;
+                                        text = text + piece;
                                     }
-                                    value = value.Substring(p2 + 2);
+                                    value = value.Substring(end + 2);
                                 }
                                 else
                                 {
