@@ -34,7 +34,6 @@ namespace PSTConverterWizard
                 int aCounter = 0;
                 this.folderInfo_Write = folderInfo_Write;
                 String folderPath_Copy = folderPath;
-                string tempMappedFolder = string.Empty;
 
                 MapiMessage mm = null;
                 ////////////////////////////////////////////////////////
@@ -53,7 +52,7 @@ namespace PSTConverterWizard
                 catch (Exception ex)
                 {
                     this.bKillSignalFromUser = true;
-                    DialogResult dr = TopMostMessageBox.Show(ex.Message, productName);
+                    TopMostMessageBox.Show(ex.Message, productName);
                     return;
                 }
 
@@ -63,7 +62,6 @@ namespace PSTConverterWizard
                 String strConvertedMboxPath = string.Empty;
                 String strTmpFileLine = string.Empty;
                 String strCurrentFolder_Copy = strCurrentFolder;
-                bool bContainsFromWithNL = false;
                 string strTemp = string.Empty;
                 int nindex = strTreePath.LastIndexOf(Path.DirectorySeparatorChar);
                 if (nindex != -1)
@@ -203,7 +201,6 @@ namespace PSTConverterWizard
                 long currentPos = 0;
                 List<string> listPath = new List<string>();
                 int nExported = 0;
-                int nCounter = nTotalItemCount;
                 int nMessageLimit = 100;
 
                 bool isTagFolder = false;
@@ -317,7 +314,7 @@ namespace PSTConverterWizard
                         try
                         {
                             long lastPos = fileStream.Position;
-                            long test = fileStream.Seek(currentPos, SeekOrigin.Begin);
+                            fileStream.Seek(currentPos, SeekOrigin.Begin);
                             tempMsgItemaByte = br.ReadBytes((int)(lastPos - currentPos));
                             currentPos = lastPos;
                         }
@@ -425,7 +422,7 @@ namespace PSTConverterWizard
                                                                 {
                                                                     #region Creating Folder
                                                                     folderPath = folderPath + Path.DirectorySeparatorChar + tempNewFolderName;
-                                                                    DirectoryInfo folder = Directory.CreateDirectory(folderPath);
+                                                                    Directory.CreateDirectory(folderPath);
                                                                     #endregion
                                                                 }
                                                                 else
@@ -442,7 +439,7 @@ namespace PSTConverterWizard
                                                                 {
                                                                     #region Creating Folder
                                                                     folderPath = folderPath + Path.DirectorySeparatorChar + tempNewFolderName;
-                                                                    DirectoryInfo folder = Directory.CreateDirectory(folderPath);
+                                                                    Directory.CreateDirectory(folderPath);
                                                                     #endregion
                                                                 }
                                                                 else
@@ -576,7 +573,6 @@ namespace PSTConverterWizard
 
                                                                 string strTempOPIMData = strTreePath;
                                                                 string newpath = strTreePath;
-                                                                bool bFlag = false;
                                                                 FileAttributes attr = File.GetAttributes(newpath);
                                                                 if ((attr & FileAttributes.Directory) == FileAttributes.Directory)
                                                                 {
@@ -660,7 +656,6 @@ namespace PSTConverterWizard
 
                                                             string strTempOPIMData = strTreePath;
                                                             string newpath = strTreePath;
-                                                            bool bFlag = false;
                                                             FileAttributes attr = File.GetAttributes(newpath);
                                                             if ((attr & FileAttributes.Directory) == FileAttributes.Directory)
                                                             {
@@ -818,7 +813,7 @@ namespace PSTConverterWizard
                                         #region Add Messages to PST
                                         if (isFlaggedMessage)
                                             mm.SetMessageFlags(MapiMessageFlags.MSGFLAG_NRN_PENDING);
-                                        String TempFilePath = folderInfo_Write.AddMessage(mm);
+                                        folderInfo_Write.AddMessage(mm);
                                         nExported++;
                                         #endregion
                                     }
@@ -881,7 +876,7 @@ namespace PSTConverterWizard
                                             String strTmpExportPath = Path.Combine(folderPath, "Attachments");
                                             if (!Directory.Exists(strTmpExportPath))
                                             {
-                                                DirectoryInfo folderDataInd = Directory.CreateDirectory(strTmpExportPath);
+                                                Directory.CreateDirectory(strTmpExportPath);
                                             }
                                             try
                                             {
@@ -1133,7 +1128,6 @@ namespace PSTConverterWizard
                 }
                 try
                 {
-                    string sTempCurrentFolder = strCurrentFolder;
                     strCurrentFolder = "Path of Folder: " + strTreePath;
                     CutCurrentFolder(strCurrentFolder);
                     if (iSavingType == (int)SaveType.MBOX)
@@ -1151,7 +1145,7 @@ namespace PSTConverterWizard
             }
             catch (Exception ex)
             {
-                DialogResult dr = TopMostMessageBox.Show(strTreePath + ": " + ex.Message, productName);
+                TopMostMessageBox.Show(strTreePath + ": " + ex.Message, productName);
             }
             finally
             {

@@ -55,12 +55,12 @@ namespace PSTConverterWizard
                 {
                     if(!Directory.Exists(strCommonExportPath))
                     {
-                        DirectoryInfo createdDirectory = Directory.CreateDirectory(strCommonExportPath);
+                        Directory.CreateDirectory(strCommonExportPath);
                     }
                     else
                     {
                         Directory.Delete(strCommonExportPath,true);
-                        DirectoryInfo recreatedDirectory = Directory.CreateDirectory(strCommonExportPath);
+                        Directory.CreateDirectory(strCommonExportPath);
                     }
                 }
                 catch { }
@@ -83,9 +83,9 @@ namespace PSTConverterWizard
             TreeNode folderNode = new TreeNode(textBoxSourcePath.Text, 2, 2);
             folderNode.Tag = textBoxSourcePath.Text;
             folderNode.Text = textBoxSourcePath.Text;
-            TreeNode childNode = folderNode.Nodes.Add(StringStore.Instance.Get(1917));
-            int nodeIndex = rootNode.Nodes.Add(folderNode);
-            object invokeResult = this.Invoke(new MethodInvoker(ShowSourceTree));
+            folderNode.Nodes.Add(StringStore.Instance.Get(1917));
+            rootNode.Nodes.Add(folderNode);
+            this.Invoke(new MethodInvoker(ShowSourceTree));
         }
 
         private List<String> GetCheckedFiles(TreeNodeCollection nodes)
@@ -127,7 +127,7 @@ namespace PSTConverterWizard
                 tabControlMain.SelectedTab.Text = StringStore.Instance.Get(390);
                 message = StringStore.Instance.Get(509);
                 buttons = MessageBoxButtons.OK;
-                DialogResult result = MessageBox.Show(message, productName, buttons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(message, productName, buttons, MessageBoxIcon.Exclamation);
             }
             else if(currentStep + 1 == 3 && backgroundWorkerLoad.IsBusy)
             {
@@ -143,7 +143,7 @@ namespace PSTConverterWizard
                         {
                             message = StringStore.Instance.Get(586);
                             buttons = MessageBoxButtons.OK;
-                            DialogResult result = MessageBox.Show(message, productName, buttons, MessageBoxIcon.Hand);
+                            MessageBox.Show(message, productName, buttons, MessageBoxIcon.Hand);
                             return;
                         }
                     }
@@ -285,7 +285,7 @@ namespace PSTConverterWizard
                                     {
                                         if(!Directory.Exists(textBoxDestination.Text) && exportType != 20)
                                         {
-                                            DirectoryInfo createdDirectory = Directory.CreateDirectory(textBoxDestination.Text);
+                                            Directory.CreateDirectory(textBoxDestination.Text);
                                         }
                                         if (radioButtonExtractAttachments.Checked)
                                             exportThread = new Thread(ExtractAttachmentsThread);
@@ -319,7 +319,7 @@ namespace PSTConverterWizard
                         }
                         catch (Exception exp)
                         {
-                            DialogResult errorResult = MessageBox.Show(exp.ToString());
+                            MessageBox.Show(exp.ToString());
                         }
                         return;
                     }
@@ -356,7 +356,7 @@ namespace PSTConverterWizard
                     exportThread.Suspend();
                 message = StringStore.Instance.Get(1565);
                 buttons = MessageBoxButtons.OK;
-                DialogResult result = MessageBox.Show(message, productName, buttons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(message, productName, buttons, MessageBoxIcon.Exclamation);
                 if (exportThread != null && exportThread.IsAlive)
                     exportThread.Resume();
             }
@@ -378,7 +378,7 @@ namespace PSTConverterWizard
             ProcessStartInfo startInfo = new ProcessStartInfo(StringStore.Instance.Get(1834));
             if (Environment.OSVersion.Platform == PlatformID.Unix)
                 startInfo = new ProcessStartInfo("xdg-open", startInfo.FileName); // Mono on Linux opens no address itself
-            Process process = Process.Start(startInfo);
+            Process.Start(startInfo);
         }
         #endregion
     }

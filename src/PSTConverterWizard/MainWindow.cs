@@ -429,7 +429,7 @@ namespace PSTConverterWizard
                     MainWindow.ShowStepCallback callback = new MainWindow.ShowStepCallback(ShowStep);
                     object[] args = new object[1];
                     args[0] = step;
-                    object result = this.Invoke(callback, args);
+                    this.Invoke(callback, args);
                 }
             }
             catch
