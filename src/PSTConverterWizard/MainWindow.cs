@@ -427,9 +427,7 @@ namespace PSTConverterWizard
                 else
                 {
                     MainWindow.ShowStepCallback callback = new MainWindow.ShowStepCallback(ShowStep);
-                    object[] args = new object[1];
-                    args[0] = step;
-                    this.Invoke(callback, args);
+                    this.Invoke(callback, step);
                 }
             }
             catch
